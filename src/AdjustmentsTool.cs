@@ -1,0 +1,7 @@
+using UnityEngine;
+/// <summary>
+/// This component has no members, so adding it changes no behaviour.
+/// </summary>
+public class AdjustmentsTool : MonoBehaviour
+{
+}
