@@ -1,0 +1,7 @@
+public enum QuestionAnswer
+{
+    Invalid,
+    Yes,
+    No,
+    Skip
+}

@@ -1,0 +1,6 @@
+public enum QuestionWorkEnvironment
+{
+    OutsideBuilding,
+    InsideBuilding,
+    WorkRoomOrPlace
+}
