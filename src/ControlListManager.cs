@@ -63,8 +63,8 @@ public class ControlListManager : Singleton<ControlListManager>
 
     /// <summary>
     /// The copy shares the original's disability and category settings and gets a fresh id, so its
-    /// files never overwrite the original's. Throws if the original's JSON or answers folder does
-    /// not exist.
+    /// files never overwrite the original's. Throws if the original's JSON does not exist; answers
+    /// are copied only where the original has them.
     /// </summary>
     public ControlList CopyControlList(ControlList original, string name)
     {
@@ -80,11 +80,14 @@ public class ControlListManager : Singleton<ControlListManager>
 
         string originalTargetDir = Path.Combine(Paths.answersDirPath, original.UniqueId);
         string copyTargetDir = Path.Combine(Paths.answersDirPath, copy.UniqueId);
-        Directory.CreateDirectory(copyTargetDir);
-        foreach (string file in Directory.GetFiles(originalTargetDir))
+        if (Directory.Exists(originalTargetDir))
         {
-            string destinationPath = Path.Combine(copyTargetDir, Path.GetFileName(file));
-            File.Copy(file, destinationPath);
+            Directory.CreateDirectory(copyTargetDir);
+            foreach (string file in Directory.GetFiles(originalTargetDir))
+            {
+                string destinationPath = Path.Combine(copyTargetDir, Path.GetFileName(file));
+                File.Copy(file, destinationPath);
+            }
         }
 
         return copy;

@@ -28,6 +28,7 @@ public class ViewManager : Singleton<ViewManager>
     public Button beginButton;
     public Button loadButton;
     public Button exitButton;
+    public Button calculatorsButton;
 
     [Header("Control Lists View")]
     public RectTransform controlListsView;
@@ -125,6 +126,11 @@ public class ViewManager : Singleton<ViewManager>
         loadButton.onClick.AddListener(() =>
         {
             SwitchPanel(selectActionView, controlListsView);
+        });
+
+        calculatorsButton.onClick.AddListener(() =>
+        {
+            SceneLoader.LoadScene(2);
         });
 
         exitButton.onClick.AddListener(() =>
@@ -276,18 +282,17 @@ public class ViewManager : Singleton<ViewManager>
             var name = additionalRemarksName.text;
 
             //jeżeli z listy rozwijanej nie utworzono listy kopii to tworzę nową
+            // Only a newly created list gets a toggle entry on the list screen.
             if (ControlListManager.instance.currentControlList == null)
             {
                 ControlListManager.instance.currentControlList = ControlListManager.instance.CreateControlList(name);
-            }
 
-            // A toggle entry is added to the list screen on every pass through this button, even
-            // when the current list already has one.
-            var newControlList = Instantiate(controlListsTogglePrefab, controlListsContainer);
-            newControlList.controlList = ControlListManager.instance.currentControlList;
-            newControlList.label.text = name;
-            newControlList.toggle.group = controlListsContainer.GetComponent<ToggleGroup>();
-            newControlList.toggle.isOn = true;
+                var newControlList = Instantiate(controlListsTogglePrefab, controlListsContainer);
+                newControlList.controlList = ControlListManager.instance.currentControlList;
+                newControlList.label.text = name;
+                newControlList.toggle.group = controlListsContainer.GetComponent<ToggleGroup>();
+                newControlList.toggle.isOn = true;
+            }
 
             ControlListManager.instance.currentControlList.Name = name;
             ControlListManager.instance.currentControlList.CompanyType = additionalRemarksType.text;
