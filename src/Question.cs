@@ -40,9 +40,8 @@ public class Question : ScriptableObject
 
 	public bool HasDisability(Disability disability)
 	{
-        // The shift applies to the disability argument before the AND, so each flag is tested one
-        // bit lower. Example: Sight (value 4 in the list bits) tests bit 2 here.
-        return ((int)Disabilities & (int)disability >> 1) > 0;
+        // Tests the disability's own bit. Example: Sight (value 4 in the list bits) tests bit 4.
+        return ((int)Disabilities & (int)disability) > 0;
 	}
 
     [SerializeField]

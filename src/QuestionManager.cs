@@ -149,7 +149,7 @@ public class QuestionManager : Singleton<QuestionManager>
 
         // A row left unanswered with an empty comment writes nothing, but any file saved earlier
         // for it stays on disk.
-        if (skipUnanswered && answer == QuestionAnswer.Skip && question.comments.text.Length == 0)
+        if (skipUnanswered && answer == QuestionAnswer.Invalid && question.comments.text.Length == 0)
         {
             return;
         }
