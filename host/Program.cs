@@ -275,7 +275,7 @@ public static class Program
     private static List<Question> Questions()
     {
         var height = NewQuestion("cp-wysokosc", 1, QuestionCategory.WorkCharacteristics, 0, Disability.Physical | Disability.Sight, "Czy stanowisko pracy można dostosować do wzrostu pracownika?", 12);
-        var desk = NewQuestion("cp-blat", 2, QuestionCategory.WorkCharacteristics, 0, Disability.Physical, "Czy blat biurka ma regulowaną wysokość?");
+        var desk = NewQuestion("cp-blat", 2, QuestionCategory.WorkCharacteristics, 0, Disability.Physical, "Czy blat biurka ma regulowaną wysokość?", 13);
         height.relevantQuestions = new[] { desk };
         var noise = NewQuestion("cp-halas", 3, QuestionCategory.WorkCharacteristics, 0, Disability.Auditory | Disability.Intellectual, "Czy w pomieszczeniu panuje hałas utrudniający rozmowę?");
         noise.correctAnswer = QuestionAnswer.No;

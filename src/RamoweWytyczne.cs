@@ -4,10 +4,9 @@ using UnityEngine.UI;
 public class RamoweWytyczne : Singleton<RamoweWytyczne>
 {
 	/// <summary>
-	/// Format template; the page number, padded to three digits, replaces {0}. Without {0}, the
-	/// page number is not inserted.
+	/// Format template; the page number, padded to three digits, replaces {0}.
 	/// </summary>
-	public string fileName = "RamoweWytyczne/2014_08_26_Ramowe-page-";
+	public string fileName = "RamoweWytyczne/2014_08_26_Ramowe-page-{0}";
     public RectTransform ramoweWytyczneView;
     public Image image;
     public Button leftButton;

@@ -1,6 +1,7 @@
 // Test helper: starts the program once for the run, with a temporary data folder, and types the
 // host's commands as a user would.
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -57,5 +58,23 @@ public static class App
         Open(1);
         var rows = Run("click loadButton", "show").Split('\n').Where(l => l.Contains("label \"")).ToList();
         return Run("click toggle#" + (rows.FindIndex(l => l.Contains("\"" + name + "\"")) + 1));
+    }
+
+    /// <summary>Starts the host program with its data under the folder config, types the lines and returns what it printed.</summary>
+    public static string Host(string config, params string[] lines)
+    {
+        var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            WorkingDirectory = Path.GetTempPath(),
+        };
+        start.Environment["XDG_CONFIG_HOME"] = Path.Combine(Path.GetTempPath(), config);
+        using var host = Process.Start(start);
+        foreach (var line in lines) host.StandardInput.WriteLine(line);
+        host.StandardInput.Close();
+        var output = host.StandardOutput.ReadToEnd();
+        host.WaitForExit();
+        return output;
     }
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -10,18 +9,7 @@ public class ListTests
     [Fact]
     public void StartOpensTheChecklistMenu()
     {
-        var start = new ProcessStartInfo("dotnet", Path.Combine(System.AppContext.BaseDirectory, "Host.dll"))
-        {
-            RedirectStandardInput = true,
-            RedirectStandardOutput = true,
-            WorkingDirectory = Path.GetTempPath(),
-        };
-        start.Environment["XDG_CONFIG_HOME"] = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-        using var host = Process.Start(start);
-        host.StandardInput.WriteLine("show");
-        host.StandardInput.Close();
-        var output = host.StandardOutput.ReadToEnd();
-        host.WaitForExit();
+        var output = App.Host(Path.GetRandomFileName(), "show");
 
         Assert.Contains("  selectActionView\n    beginButton\n    loadButton\n", output);
         Assert.DoesNotContain("loadingBar", output);

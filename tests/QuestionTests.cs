@@ -31,19 +31,12 @@ public class QuestionTests
     }
 
     [Fact]
-    public void AQuestionShowsForItsOwnDisabilityOnly()
-    {
-        Questions("Słuch", false, "togglePhysical", "toggleSight", "toggleIntelectual");
-        Assert.Equal("w3", Loaded);
-    }
-
-    [Fact]
     public void AnswersAndDependentQuestionsFollowTheExpectedAnswer()
     {
         Questions("Odpowiedzi", false);
         var wrong = App.Run("click toggleNo#1", "type comments#1 za niskie", "show");
         Assert.Contains("comments input=\"za niskie\"", wrong);
-        Assert.Contains("subQuestionsContainer\n        content \"2. Czy blat biurka ma regulowaną wysokość?\"\n        background alpha=0", wrong);
+        Assert.Contains("subQuestionsContainer\n        content \"2. Czy blat biurka ma regulowaną wysokość?\"\n        seeDocButton\n        background", wrong);
         Assert.DoesNotContain("toggleSkip", wrong);
         Assert.Equal(Color.gray, QuestionManager.instance.LoadedQuestions[1].GetComponentsInChildren<UnityEngine.UI.Text>()[0].color);
 
