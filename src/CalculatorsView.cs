@@ -140,6 +140,10 @@ public class CalculatorsView : MonoBehaviour
         /// </summary>
         protected override void Init()
         {
+            Calc0Button.onClick.AddListener(() =>
+            {
+                SwitchView(this, parent.Calc0_WplatyNaPFRON, false);
+            });
             Calc1Button.onClick.AddListener(() =>
             {
                 SwitchView(this, parent.Calc1_WplatyObowiazkowe, false);
