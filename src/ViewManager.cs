@@ -163,6 +163,14 @@ public class ViewManager : Singleton<ViewManager>
                             File.Delete(controlListPath);
                         }
 
+                        // A deleted open list stops being the current one and its rows are cleared,
+                        // so pause and quit write back neither its file nor its answers.
+                        if (selectedControlList.controlList == ControlListManager.instance.currentControlList)
+                        {
+                            ControlListManager.instance.currentControlList = null;
+                            ResetQuestions();
+                        }
+
                         // Destroy is deferred to the end of the frame, so the container still
                         // holds this child while the first child is being selected below.
                         Destroy(selectedControlList.gameObject);

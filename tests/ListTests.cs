@@ -73,16 +73,15 @@ public class ListTests
     [Fact]
     public void DeleteAsksThenRemovesTheListOnYesOnly()
     {
-        var file = App.NewList("Portiernia", "", "", "click buttonDisabilityViewNext", "click buttonCategoryViewNext", "click toggleYes#1", "click buttonWorkCharacteristicsQuestionsViewBack");
+        var file = App.NewList("Portiernia", "", "", "click buttonDisabilityViewNext", "click buttonCategoryViewNext", "click toggleYes#1", "click buttonWorkCharacteristicsQuestionsViewBack", "click buttonCategoryViewBack", "click buttonDisabilityViewBack");
         var answers = Path.Combine(Paths.answersDirPath, Path.GetFileNameWithoutExtension(file));
-        App.Choose("Portiernia");
 
         var asked = App.Run("click buttonControlListsRemove", "show", "click noButton", "show");
         Assert.Contains("message \"Na pewno chcesz bezpowrotnie usunąć listę 'Portiernia'?\"\n    yesButton\n    noButton", asked);
         Assert.True(File.Exists(file) && Directory.Exists(answers));
         Assert.Contains("label \"Portiernia\"", asked.Substring(asked.LastIndexOf("popupView")));
 
-        var removed = App.Run("click buttonControlListsRemove", "click yesButton", "show");
+        var removed = App.Run("click buttonControlListsRemove", "click yesButton", "show", "pause");
         Assert.False(File.Exists(file) || Directory.Exists(answers));
         Assert.DoesNotContain("label \"Portiernia\"", removed);
     }
