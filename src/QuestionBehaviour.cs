@@ -105,7 +105,7 @@ public class QuestionBehaviour : MonoBehaviour
 
         toggles.gameObject.SetActive(active);
         comments.gameObject.SetActive(active);
-        duplicateQuestionButton.gameObject.SetActive(active);
+        duplicateQuestionButton.gameObject.SetActive(active && question.allowDuplicating);
         // Forces layout right away, because hiding children changes the row height.
         Canvas.ForceUpdateCanvases();
         IsActive = active;

@@ -32,7 +32,8 @@ public class SceneLoader : MonoBehaviour
 
     private void Update()
     {
-        if (loadingOperation != null)
+        // Once the scene has loaded, the loader scene and its bar are gone.
+        if (loadingOperation != null && !loadingOperation.isDone)
         {
             // Async progress stops at 0.9 until activation, so 1.1 scales that to about 0.99.
             loadingBar.value = (loadingOperation.progress * 1.1f);

@@ -16,7 +16,8 @@ public class SubQuestionBehaviour : MonoBehaviour
     public void Init(Question question)
     {
         // Skip is offered only for WorkEnvironment questions.
-        toggleSkip.gameObject.SetActive(question.QuestionCategory == QuestionCategory.WorkEnvironment);
+        if (toggleSkip != null)
+            toggleSkip.gameObject.SetActive(question.QuestionCategory == QuestionCategory.WorkEnvironment);
 
         if (onSubQuestionChanged != null)
         {
@@ -24,7 +25,8 @@ public class SubQuestionBehaviour : MonoBehaviour
             // one click can raise the event twice.
             toggleYes.onValueChanged.AddListener(_ => onSubQuestionChanged());
             toggleNo.onValueChanged.AddListener(_ => onSubQuestionChanged());
-            toggleSkip.onValueChanged.AddListener(_ => onSubQuestionChanged());
+            if (toggleSkip != null)
+                toggleSkip.onValueChanged.AddListener(_ => onSubQuestionChanged());
         }
     }
 
