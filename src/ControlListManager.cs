@@ -62,15 +62,17 @@ public class ControlListManager : Singleton<ControlListManager>
     }
 
     /// <summary>
-    /// The copy shares the original's disability and category settings and gets a fresh id, so its
-    /// files never overwrite the original's. Throws if the original's JSON does not exist; answers
-    /// are copied only where the original has them.
+    /// The copy shares the original's disability and category settings, position type and remarks
+    /// and gets a fresh id, so its files never overwrite the original's. Throws if the original's
+    /// JSON does not exist; answers are copied only where the original has them.
     /// </summary>
     public ControlList CopyControlList(ControlList original, string name)
     {
         ControlList copy = CreateControlList(name);
         copy.Disabilities = original.Disabilities;
         copy.QuestionCategory = original.QuestionCategory;
+        copy.CompanyType = original.CompanyType;
+        copy.AdditionalRemarks = original.AdditionalRemarks;
         copy.UniqueId = Guid.NewGuid().ToString();
 
         // Copies the saved file, so unsaved edits to the original are not carried over.
@@ -104,6 +106,9 @@ public class ControlListManager : Singleton<ControlListManager>
             disabilities |= Singleton<ViewManager>.instance.toggleIntelectual.isOn ? 16 : 0;
             disabilities |= Singleton<ViewManager>.instance.togglePhysical.isOn ? 2 : 0;
             disabilities |= Singleton<ViewManager>.instance.toggleSight.isOn ? 4 : 0;
+            // The list in memory keeps what is saved, so opening it again shows these choices.
+            currentControlList.Disabilities = disabilities;
+            currentControlList.QuestionCategory = Singleton<ViewManager>.instance.toggleCechyPracy.isOn ? QuestionCategory.WorkCharacteristics : QuestionCategory.WorkEnvironment;
 
             JSONObject data = new JSONObject();
             data.AddField("Name", currentControlList.Name);

@@ -120,6 +120,8 @@ public class ViewManager : Singleton<ViewManager>
     {
         beginButton.onClick.AddListener(() =>
         {
+            // A new list is started, so a list loaded or created before is no longer the current one.
+            ControlListManager.instance.currentControlList = null;
             SwitchPanel(selectActionView, additionalRemarksView);
         });
 
@@ -143,7 +145,7 @@ public class ViewManager : Singleton<ViewManager>
             var selectedControlList = GetSelectedControlList();
 
             // Only a toggle that carries a loaded control list can be deleted or copied.
-            if (selectedControlList.controlList != null)
+            if (selectedControlList != null && selectedControlList.controlList != null)
             {
                 Popup.DisplayMessage("Na pewno chcesz bezpowrotnie usunąć listę '" + selectedControlList.controlList.Name + "'?", btn =>
                 {
@@ -172,10 +174,11 @@ public class ViewManager : Singleton<ViewManager>
                         }
 
                         // Destroy is deferred to the end of the frame, so the container still
-                        // holds this child while the first child is being selected below.
+                        // holds this child; the first other child is selected below.
                         Destroy(selectedControlList.gameObject);
                         //switch to first item on the list
-                        controlListsContainer.transform.GetChild(0).GetComponent<ControlListBehaviour>().toggle.isOn = true;
+                        var first = selectedControlList.transform.GetSiblingIndex() == 0 && controlListsContainer.childCount > 1 ? 1 : 0;
+                        controlListsContainer.transform.GetChild(first).GetComponent<ControlListBehaviour>().toggle.isOn = true;
                     }
                 }, Popup.PopupButton.Yes | Popup.PopupButton.No);
             }
@@ -185,7 +188,7 @@ public class ViewManager : Singleton<ViewManager>
         {
             var selectedControlList = GetSelectedControlList();
 
-            if (selectedControlList.controlList != null)
+            if (selectedControlList != null && selectedControlList.controlList != null)
             {
                 Popup.DisplayInputMessage("Wpisz nazwę dla kopii listy kontrolnej", (btn, name) =>
                 {
@@ -211,6 +214,14 @@ public class ViewManager : Singleton<ViewManager>
                     // The copy becomes the working list and is written to disk at once. It
                     // therefore exists on disk even if the user goes no further.
                     ControlListManager.instance.currentControlList = newCopy.controlList;
+                    // The save takes the disabilities and the category from the toggles, so they
+                    // show the copy's first.
+                    toggleAuditory.isOn = ((newCopy.controlList.Disabilities & (int)Disability.Auditory) != 0);
+                    toggleIntelectual.isOn = ((newCopy.controlList.Disabilities & (int)Disability.Intellectual) != 0);
+                    togglePhysical.isOn = ((newCopy.controlList.Disabilities & (int)Disability.Physical) != 0);
+                    toggleSight.isOn = ((newCopy.controlList.Disabilities & (int)Disability.Sight) != 0);
+                    toggleCechyPracy.isOn = (newCopy.controlList.QuestionCategory == QuestionCategory.WorkCharacteristics);
+                    toggleOtoczeniePracy.isOn = !toggleCechyPracy.isOn;
                     ControlListManager.instance.SaveCurrentControlList();
                 });
             }
@@ -314,7 +325,7 @@ public class ViewManager : Singleton<ViewManager>
 
          buttonDisabilityViewBack.onClick.AddListener(() =>
          {
-             SwitchPanel(selectDisabilityView, controlListsView, true);
+             SwitchPanel(selectDisabilityView, additionalRemarksView, true);
          });
          buttonDisabilityViewNext.onClick.AddListener(() =>
          {
@@ -327,6 +338,8 @@ public class ViewManager : Singleton<ViewManager>
          });
          buttonCategoryViewNext.onClick.AddListener(() =>
          {
+             // The list keeps the chosen disabilities and category.
+             ControlListManager.instance.SaveCurrentControlList();
              // Old question instances and LoadedQuestions are cleared first. Otherwise questions
              // from a previous category or disability choice would stay on screen and be counted
              // in the results.
@@ -431,6 +444,7 @@ public class ViewManager : Singleton<ViewManager>
         text.Apply();
 
         var compressedTextureBase64 = Convert.ToBase64String(text.EncodeToJPG(95));
+        Destroy(text);
 
         return "<img src=\"data:image/jpeg;base64," + compressedTextureBase64 + "\">";
     }

@@ -52,10 +52,10 @@ public static class App
         return file;
     }
 
-    /// <summary>Opens the checklist's saved lists and chooses the row labelled name.</summary>
-    public static string Choose(string name)
+    /// <summary>Opens the checklist (unless open is false) and its saved lists, and chooses the row labelled name.</summary>
+    public static string Choose(string name, bool open = true)
     {
-        Open(1);
+        if (open) Open(1);
         var rows = Run("click loadButton", "show").Split('\n').Where(l => l.Contains("label \"")).ToList();
         return Run("click toggle#" + (rows.FindIndex(l => l.Contains("\"" + name + "\"")) + 1));
     }

@@ -24,34 +24,47 @@ public class ListTests
         Assert.Contains("additionalRemarksView", refused);
 
         var file = App.NewList("Biuro rachunkowe", "Księgowa", "Parter, wejście od podwórza");
-        Assert.Equal("{\"Name\":\"Biuro rachunkowe\",\"CompanyType\":\"Księgowa\",\"AdditionalRemarks\":\"Parter, wejście od podwórza\",\"Disabilities\":30,\"QuestionCategory\":1}", File.ReadAllText(file));
+        var saved = "{\"Name\":\"Biuro rachunkowe\",\"CompanyType\":\"Księgowa\",\"AdditionalRemarks\":\"Parter, wejście od podwórza\",\"Disabilities\":30,\"QuestionCategory\":1}";
+        Assert.Equal(saved, File.ReadAllText(file));
+        Assert.Contains("  additionalRemarksView\n", App.Run("click buttonDisabilityViewBack", "show"));
+
+        // Begin after a loaded list starts another list and leaves the loaded one as it was.
+        App.Choose("Biuro rachunkowe");
+        var lists = Directory.GetFiles(Paths.controlListsPath).Length;
+        App.Run("click buttonControlListsNext", "click additionalRemarksBack", "click beginButton", "type additionalRemarksName Biuro nowe", "click additionalRemarksNext");
+        Assert.Equal(saved, File.ReadAllText(file));
+        Assert.Equal(lists + 1, Directory.GetFiles(Paths.controlListsPath).Length);
     }
 
     [Fact]
     public void SavedListFillsTheFormAndKeepsOneRow()
     {
-        App.NewList("Magazyn", "Magazynier", "", "click toggleAuditory", "click buttonDisabilityViewNext", "click toggleOtoczeniePracy", "pause");
+        App.NewList("Magazyn", "Magazynier", "", "click toggleAuditory", "click buttonDisabilityViewNext", "click toggleOtoczeniePracy", "click buttonCategoryViewNext",
+            "click buttonWorkEnvironmentQuestionsViewBack", "click buttonCategoryViewBack", "click buttonDisabilityViewBack", "click additionalRemarksBack");
 
-        App.Choose("Magazyn");
-        var form = App.Run("click buttonControlListsNext", "show");
-        Assert.Contains("additionalRemarksName input=\"Magazyn\"", form);
-        Assert.Contains("additionalRemarksType input=\"Magazynier\"", form);
-        var choices = App.Run("click additionalRemarksNext", "show", "click buttonDisabilityViewNext", "show");
-        Assert.Contains("toggleAuditory [ ]\n    toggleIntelectual [x]", choices);
-        Assert.Contains("toggleCechyPracy [ ]\n    toggleOtoczeniePracy [x]", choices);
+        // Chosen again in the same run, then after a new start.
+        foreach (var open in new[] { false, true })
+        {
+            App.Choose("Magazyn", open);
+            var form = App.Run("click buttonControlListsNext", "show");
+            Assert.Contains("additionalRemarksName input=\"Magazyn\"", form);
+            Assert.Contains("additionalRemarksType input=\"Magazynier\"", form);
+            var choices = App.Run("click additionalRemarksNext", "show", "click buttonDisabilityViewNext", "show");
+            Assert.Contains("toggleAuditory [ ]\n    toggleIntelectual [x]", choices);
+            Assert.Contains("toggleCechyPracy [ ]\n    toggleOtoczeniePracy [x]", choices);
+        }
 
-        var rows = App.Run("click buttonCategoryViewBack", "click buttonDisabilityViewBack", "show");
+        var rows = App.Run("click buttonCategoryViewBack", "click buttonDisabilityViewBack", "click additionalRemarksBack", "click loadButton", "show");
         Assert.Single(rows.Split('\n'), l => l.Contains("label \"Magazyn\""));
     }
 
     [Fact]
     public void CopyAsksANameAndCopiesTheFileAndAnswers()
     {
-        var original = App.NewList("Hala", "", "", "click buttonDisabilityViewNext", "click buttonCategoryViewNext", "click toggleYes#1", "click buttonWorkCharacteristicsQuestionsViewBack");
-        App.NewList("Recepcja", "", "");
+        var original = App.NewList("Hala", "Magazynier", "", "click toggleSight", "click buttonDisabilityViewNext", "click buttonCategoryViewNext", "click toggleYes#1", "click buttonWorkCharacteristicsQuestionsViewBack");
         var copies = new List<string>();
 
-        foreach (var name in new[] { "Hala", "Recepcja" })
+        foreach (var (name, file) in new[] { ("Hala", original), ("Recepcja", App.NewList("Recepcja", "", "")) })
         {
             App.Choose(name);
             var empty = App.Run("click buttonControlListsCopy", "click okButton", "show");
@@ -59,7 +72,7 @@ public class ListTests
             var before = Directory.GetFiles(Paths.controlListsPath);
             var shown = App.Run("click okButton", "click buttonControlListsCopy", "type input Kopia " + name, "click okButton", "show");
             var copy = Directory.GetFiles(Paths.controlListsPath).Except(before).Single();
-            Assert.Contains("\"Name\":\"Kopia " + name + "\"", File.ReadAllText(copy));
+            Assert.Equal(File.ReadAllText(file).Replace(name, "Kopia " + name), File.ReadAllText(copy));
             Assert.Equal("Kopia " + name, ControlListManager.instance.currentControlList.Name);
             Assert.Contains("toggle [x]\n        label \"Kopia " + name + "\"", shown);
             copies.Add(Path.Combine(Paths.answersDirPath, Path.GetFileNameWithoutExtension(copy)));
@@ -73,7 +86,8 @@ public class ListTests
     [Fact]
     public void DeleteAsksThenRemovesTheListOnYesOnly()
     {
-        var file = App.NewList("Portiernia", "", "", "click buttonDisabilityViewNext", "click buttonCategoryViewNext", "click toggleYes#1", "click buttonWorkCharacteristicsQuestionsViewBack", "click buttonCategoryViewBack", "click buttonDisabilityViewBack");
+        var file = App.NewList("Portiernia", "", "", "click buttonDisabilityViewNext", "click buttonCategoryViewNext", "click toggleYes#1", "click buttonWorkCharacteristicsQuestionsViewBack",
+            "click buttonCategoryViewBack", "click buttonDisabilityViewBack", "click additionalRemarksBack", "click loadButton");
         var answers = Path.Combine(Paths.answersDirPath, Path.GetFileNameWithoutExtension(file));
 
         var asked = App.Run("click buttonControlListsRemove", "show", "click noButton", "show");
@@ -84,6 +98,12 @@ public class ListTests
         var removed = App.Run("click buttonControlListsRemove", "click yesButton", "show", "pause");
         Assert.False(File.Exists(file) || Directory.Exists(answers));
         Assert.DoesNotContain("label \"Portiernia\"", removed);
+
+        // Deleting the first row selects the next one; with no row, Remove and Copy do nothing.
+        App.NewList("Dyżurka", "", "");
+        App.Open(1);
+        Assert.Contains("toggle [x]", App.Run("click loadButton", "click buttonControlListsRemove", "click yesButton", "show"));
+        Assert.DoesNotContain("Exception", App.Host(Path.GetRandomFileName(), "click loadButton", "click buttonControlListsRemove", "click buttonControlListsCopy", "show"));
     }
 
     [Fact]

@@ -95,12 +95,12 @@ public class QuestionTests
     [Fact]
     public void ReportIsWrittenToTheReportsFolder()
     {
-        Questions("Raport", false);
+        Questions("Raport", false, "toggleAuditory");
         var shown = App.Run("click toggleYes#1", "type comments#1 biurko 72 cm", "click toggleYes#2", "click toggleYes#3", "click buttonWorkCharacteristicsQuestionsViewNext", "click resultsViewNext", "show");
         Assert.Contains("message \"Pomyślnie wygenerowano raport.\"", shown);
         var html = File.ReadAllText(Directory.GetFiles(Paths.reportsPath, "* - Raport.html").Single());
         Assert.Contains(" dla 'Raport'</h1>", html);
-        Assert.Equal(4, html.Split("<img src=\"data:image/jpeg;base64,").Length - 1);
+        Assert.Equal(3, html.Split("<img src=\"data:image/jpeg;base64,").Length - 1);
         Assert.Contains("<h2>1. Czy stanowisko pracy można dostosować do wzrostu pracownika?</h2>\nUdzielona odpowiedź: Tak<br>\nPoprawna odpowiedź: Tak<br>\nStrona w ramowych wytycznych: 12<br>\nUwagi: biurko 72 cm<br>", html);
         Assert.Contains("<li class='wrong'>\n<h2>3. Czy w pomieszczeniu panuje hałas utrudniający rozmowę?</h2>\nUdzielona odpowiedź: Tak<br>\nPoprawna odpowiedź: Nie<br>\n</li>", html);
 
