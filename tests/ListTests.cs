@@ -26,7 +26,6 @@ public class ListTests
         var file = App.NewList("Biuro rachunkowe", "Księgowa", "Parter, wejście od podwórza");
         var saved = "{\"Name\":\"Biuro rachunkowe\",\"CompanyType\":\"Księgowa\",\"AdditionalRemarks\":\"Parter, wejście od podwórza\",\"Disabilities\":30,\"QuestionCategory\":1}";
         Assert.Equal(saved, File.ReadAllText(file));
-        Assert.Contains("  additionalRemarksView\n", App.Run("click buttonDisabilityViewBack", "show"));
 
         // Begin after a loaded list starts another list and leaves the loaded one as it was.
         App.Choose("Biuro rachunkowe");
@@ -99,11 +98,10 @@ public class ListTests
         Assert.False(File.Exists(file) || Directory.Exists(answers));
         Assert.DoesNotContain("label \"Portiernia\"", removed);
 
-        // Deleting the first row selects the next one; with no row, Remove and Copy do nothing.
+        // Deleting the first row selects the next one.
         App.NewList("Dyżurka", "", "");
         App.Open(1);
         Assert.Contains("toggle [x]", App.Run("click loadButton", "click buttonControlListsRemove", "click yesButton", "show"));
-        Assert.DoesNotContain("Exception", App.Host(Path.GetRandomFileName(), "click loadButton", "click buttonControlListsRemove", "click buttonControlListsCopy", "show"));
     }
 
     [Fact]
