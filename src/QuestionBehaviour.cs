@@ -125,9 +125,9 @@ public class QuestionBehaviour : MonoBehaviour
 
     public void DuplicateThisQuestion()
     {
-        var dupa = Singleton<ViewManager>.instance.AddQuestion(question, this);
+        var clone = Singleton<ViewManager>.instance.AddQuestion(question, this);
         // The new clone takes one more than the highest existing clone id, so ids stay unique even
         // after gaps.
-        dupa.cloneId = Singleton<QuestionManager>.instance.MaxCloneId(question.uniqueId) + 1;
+        clone.cloneId = Singleton<QuestionManager>.instance.MaxCloneId(question.uniqueId) + 1;
     }
 }

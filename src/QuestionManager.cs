@@ -78,10 +78,10 @@ public class QuestionManager : Singleton<QuestionManager>
         if (File.Exists(targetSaveFile))
         {
 			Debug.Log("Creating clone of " + question.question.uniqueId + " id: " + question.cloneId);
-			var dupa = Singleton<ViewManager>.instance.AddQuestion(question.question, question);
-            dupa.cloneId = question.cloneId + 1;
+			var clone = Singleton<ViewManager>.instance.AddQuestion(question.question, question);
+            clone.cloneId = question.cloneId + 1;
             // Recursion loads the clone, which in turn looks for the next clone id.
-            LoadAnswers(dupa);
+            LoadAnswers(clone);
         }
     }
 
