@@ -13,26 +13,26 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
     {
       // FindObjectOfType runs again on every access while no instance exists, and returns null
       // then.
-      if (Singleton<T>._instance == null)
+      if (_instance == null)
       {
-        Singleton<T>._instance = GameObject.FindObjectOfType<T>();
+        _instance = GameObject.FindObjectOfType<T>();
       }
-      return Singleton<T>._instance;
+      return _instance;
     }
     set
     {
-      if (Singleton<T>._instance == null)
+      if (_instance == null)
       {
-        Singleton<T>._instance = value as T;
+        _instance = value;
       }
     }
   }
 
   public void Awake()
   {
-    if (Singleton<T>._instance == null)
+    if (_instance == null)
     {
-      Singleton<T>._instance = this as T;
+      _instance = this as T;
     }
   }
 }
