@@ -55,7 +55,7 @@ public class QuestionBehaviour : MonoBehaviour
             seeDocButton.onClick.RemoveAllListeners();
             seeDocButton.onClick.AddListener(() =>
             {
-                Singleton<RamoweWytyczne>.instance.DisplayPage(question.guidelinesPage);
+                RamoweWytyczne.instance.DisplayPage(question.guidelinesPage);
             });
         }
 
@@ -85,7 +85,7 @@ public class QuestionBehaviour : MonoBehaviour
         bool gotCorrectAnswer = GetAnswer() == question.correctAnswer;
         foreach (var relevantQuestion in question.relevantQuestions)
 		{
-            var relevantBehaviour = Singleton<QuestionManager>.instance.GetQuestionBehaviour(relevantQuestion);
+            var relevantBehaviour = QuestionManager.instance.GetQuestionBehaviour(relevantQuestion);
             if(relevantBehaviour != null)
 			{
                 relevantBehaviour.SetActive(gotCorrectAnswer);
@@ -125,9 +125,9 @@ public class QuestionBehaviour : MonoBehaviour
 
     public void DuplicateThisQuestion()
     {
-        var clone = Singleton<ViewManager>.instance.AddQuestion(question, this);
+        var clone = ViewManager.instance.AddQuestion(question, this);
         // The new clone takes one more than the highest existing clone id, so ids stay unique even
         // after gaps.
-        clone.cloneId = Singleton<QuestionManager>.instance.MaxCloneId(question.uniqueId) + 1;
+        clone.cloneId = QuestionManager.instance.MaxCloneId(question.uniqueId) + 1;
     }
 }

@@ -53,7 +53,7 @@ public class QuestionManager : Singleton<QuestionManager>
     /// </summary>
     public void LoadAnswers(QuestionBehaviour question)
     {
-        string targetSaveFile = Path.Combine(Paths.answersDirPath, Singleton<ControlListManager>.instance.currentControlList.UniqueId);
+        string targetSaveFile = Path.Combine(Paths.answersDirPath, ControlListManager.instance.currentControlList.UniqueId);
         if (!Directory.Exists(targetSaveFile))
         {
             return;
@@ -71,14 +71,14 @@ public class QuestionManager : Singleton<QuestionManager>
         question.comments.text = data["C"];
         question.SetAnswer((QuestionAnswer)data["A"].AsInt);
 
-        targetSaveFile = Path.Combine(Paths.answersDirPath, Singleton<ControlListManager>.instance.currentControlList.UniqueId);
+        targetSaveFile = Path.Combine(Paths.answersDirPath, ControlListManager.instance.currentControlList.UniqueId);
         // Clones are found by consecutive ids: clone n+1 is restored only if its file exists, and
         // the search stops at the first gap.
         targetSaveFile = Path.Combine(targetSaveFile, $"{question.question.uniqueId}.{question.cloneId + 1}.json");
         if (File.Exists(targetSaveFile))
         {
 			Debug.Log("Creating clone of " + question.question.uniqueId + " id: " + question.cloneId);
-			var clone = Singleton<ViewManager>.instance.AddQuestion(question.question, question);
+			var clone = ViewManager.instance.AddQuestion(question.question, question);
             clone.cloneId = question.cloneId + 1;
             // Recursion loads the clone, which in turn looks for the next clone id.
             LoadAnswers(clone);
@@ -154,7 +154,7 @@ public class QuestionManager : Singleton<QuestionManager>
             return;
         }
 
-        string targetSaveDir = Path.Combine(Paths.answersDirPath, Singleton<ControlListManager>.instance.currentControlList.UniqueId);
+        string targetSaveDir = Path.Combine(Paths.answersDirPath, ControlListManager.instance.currentControlList.UniqueId);
         if (!Directory.Exists(targetSaveDir))
         {
             Directory.CreateDirectory(targetSaveDir);
