@@ -99,13 +99,13 @@ public class ControlListManager : Singleton<ControlListManager>
     {
         if (currentControlList != null)
         {
-            // Bits come from the view toggles rather than the ControlList fields: Physical=2,
-            // Sight=4, Auditory=8, Intellectual=16. Example: Sight and Auditory on gives 4|8 = 12.
+            // Bits come from the view toggles rather than the ControlList fields. Example: Sight
+            // and Auditory on gives 4|8 = 12.
             int disabilities = 0;
-            disabilities |= ViewManager.instance.toggleAuditory.isOn ? 8 : 0;
-            disabilities |= ViewManager.instance.toggleIntelectual.isOn ? 16 : 0;
-            disabilities |= ViewManager.instance.togglePhysical.isOn ? 2 : 0;
-            disabilities |= ViewManager.instance.toggleSight.isOn ? 4 : 0;
+            disabilities |= ViewManager.instance.toggleAuditory.isOn ? (int)Disability.Auditory : 0;
+            disabilities |= ViewManager.instance.toggleIntelectual.isOn ? (int)Disability.Intellectual : 0;
+            disabilities |= ViewManager.instance.togglePhysical.isOn ? (int)Disability.Physical : 0;
+            disabilities |= ViewManager.instance.toggleSight.isOn ? (int)Disability.Sight : 0;
             // The list in memory keeps what is saved, so opening it again shows these choices.
             currentControlList.Disabilities = disabilities;
             currentControlList.QuestionCategory = ViewManager.instance.toggleCechyPracy.isOn ? QuestionCategory.WorkCharacteristics : QuestionCategory.WorkEnvironment;
@@ -115,8 +115,7 @@ public class ControlListManager : Singleton<ControlListManager>
             data.AddField("CompanyType", currentControlList.CompanyType);
             data.AddField("AdditionalRemarks", currentControlList.AdditionalRemarks);
             data.AddField("Disabilities", disabilities);
-            // Writes 1 when the toggle is on, otherwise 2.
-            data.AddField("QuestionCategory", ViewManager.instance.toggleCechyPracy.isOn ? 1 : 2);
+            data.AddField("QuestionCategory", (int)currentControlList.QuestionCategory);
 
             File.WriteAllText(Path.Combine(Paths.controlListsPath, $"{currentControlList.UniqueId}.json"), data.ToString());
         }
