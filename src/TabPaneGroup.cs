@@ -14,8 +14,7 @@ public class TabPaneGroup : MonoBehaviour
   /// </summary>
   public void RegisterButton(TabPaneButton button)
   {
-    TabPaneButton btn = button;
-    button.toggle.onValueChanged.AddListener((bool value) => { if (value) SwitchToPane(btn); });
+    button.toggle.onValueChanged.AddListener((bool value) => { if (value) SwitchToPane(button); });
     buttons.Add(button);
 
     if (currentPane == null && button.toggle.isOn)
