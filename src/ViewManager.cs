@@ -438,13 +438,13 @@ public class ViewManager : Singleton<ViewManager>
     /// </summary>
     private string EmbedImage(Texture2D target)
     {
-        Texture2D text = new Texture2D(target.width, target.height);
+        Texture2D copy = new Texture2D(target.width, target.height);
 
-        text.SetPixels32(target.GetPixels32());
-        text.Apply();
+        copy.SetPixels32(target.GetPixels32());
+        copy.Apply();
 
-        var compressedTextureBase64 = Convert.ToBase64String(text.EncodeToJPG(95));
-        Destroy(text);
+        var compressedTextureBase64 = Convert.ToBase64String(copy.EncodeToJPG(95));
+        Destroy(copy);
 
         return "<img src=\"data:image/jpeg;base64," + compressedTextureBase64 + "\">";
     }
