@@ -519,7 +519,7 @@ public class CalculatorsView : MonoBehaviour
     [System.Serializable]
     public class Calc3 : View
     {
-        private enum Disability
+        private enum DisabilityLevel
         {
             Lekkie,
             Umiarkowane,
@@ -605,14 +605,14 @@ public class CalculatorsView : MonoBehaviour
 
             // The dropdown option order must match the enum order. An index outside the enum
             // leaves N16 at 0, which makes n12 zero.
-            switch ((Disability) e23)
+            switch ((DisabilityLevel) e23)
             {
-                case Disability.Lekkie: N16 = 450; break;
-                case Disability.Umiarkowane: N16 = 1125; break;
-                case Disability.Znaczne: N16 = 1800; break;
-                case Disability.LekkieSzczegolne: N16 = 1050; break;
-                case Disability.UmiarkowaneSzczegolne: N16 = 1725; break;
-                case Disability.ZnaczneSzczegolne: N16 = 2400; break;
+                case DisabilityLevel.Lekkie: N16 = 450; break;
+                case DisabilityLevel.Umiarkowane: N16 = 1125; break;
+                case DisabilityLevel.Znaczne: N16 = 1800; break;
+                case DisabilityLevel.LekkieSzczegolne: N16 = 1050; break;
+                case DisabilityLevel.UmiarkowaneSzczegolne: N16 = 1725; break;
+                case DisabilityLevel.ZnaczneSzczegolne: N16 = 2400; break;
             }
 
             // 75% of the total with contributions, capped by the amount for the disability level.
