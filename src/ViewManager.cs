@@ -216,12 +216,7 @@ public class ViewManager : Singleton<ViewManager>
                     ControlListManager.instance.currentControlList = newCopy.controlList;
                     // The save takes the disabilities and the category from the toggles, so they
                     // show the copy's first.
-                    toggleAuditory.isOn = ((newCopy.controlList.Disabilities & (int)Disability.Auditory) != 0);
-                    toggleIntelectual.isOn = ((newCopy.controlList.Disabilities & (int)Disability.Intellectual) != 0);
-                    togglePhysical.isOn = ((newCopy.controlList.Disabilities & (int)Disability.Physical) != 0);
-                    toggleSight.isOn = ((newCopy.controlList.Disabilities & (int)Disability.Sight) != 0);
-                    toggleCechyPracy.isOn = (newCopy.controlList.QuestionCategory == QuestionCategory.WorkCharacteristics);
-                    toggleOtoczeniePracy.isOn = !toggleCechyPracy.isOn;
+                    ShowChoices(newCopy.controlList);
                     ControlListManager.instance.SaveCurrentControlList();
                 });
             }
@@ -240,17 +235,7 @@ public class ViewManager : Singleton<ViewManager>
             }
             if (selected != null && selected.controlList != null)
             {
-                // Disabilities is a bit mask. Each toggle mirrors one flag; for example, a mask
-                // holding both Auditory and Sight turns on exactly those two toggles.
-                toggleAuditory.isOn = ((selected.controlList.Disabilities & (int)Disability.Auditory) != 0);
-                toggleIntelectual.isOn = ((selected.controlList.Disabilities & (int)Disability.Intellectual) != 0);
-                togglePhysical.isOn = ((selected.controlList.Disabilities & (int)Disability.Physical) != 0);
-                toggleSight.isOn = ((selected.controlList.Disabilities & (int)Disability.Sight) != 0);
-
-                // The two category toggles are kept mutually exclusive. Any category other than
-                // WorkCharacteristics selects the environment toggle.
-                toggleCechyPracy.isOn = (selected.controlList.QuestionCategory == QuestionCategory.WorkCharacteristics);
-                toggleOtoczeniePracy.isOn = !toggleCechyPracy.isOn;
+                ShowChoices(selected.controlList);
 
                 additionalRemarksName.text = selected.controlList.Name;
                 additionalRemarksType.text = selected.controlList.CompanyType;
@@ -414,6 +399,24 @@ public class ViewManager : Singleton<ViewManager>
             }
         }
         return selectedControlList;
+    }
+
+    /// <summary>
+    /// Sets the disability and category toggles to the list's choices.
+    /// </summary>
+    private void ShowChoices(ControlList controlList)
+    {
+        // Disabilities is a bit mask. Each toggle mirrors one flag; for example, a mask
+        // holding both Auditory and Sight turns on exactly those two toggles.
+        toggleAuditory.isOn = ((controlList.Disabilities & (int)Disability.Auditory) != 0);
+        toggleIntelectual.isOn = ((controlList.Disabilities & (int)Disability.Intellectual) != 0);
+        togglePhysical.isOn = ((controlList.Disabilities & (int)Disability.Physical) != 0);
+        toggleSight.isOn = ((controlList.Disabilities & (int)Disability.Sight) != 0);
+
+        // The two category toggles are kept mutually exclusive. Any category other than
+        // WorkCharacteristics selects the environment toggle.
+        toggleCechyPracy.isOn = (controlList.QuestionCategory == QuestionCategory.WorkCharacteristics);
+        toggleOtoczeniePracy.isOn = !toggleCechyPracy.isOn;
     }
 
     /// <summary>
