@@ -41,7 +41,7 @@ public class Question : ScriptableObject
 	public bool HasDisability(Disability disability)
 	{
         // Tests the disability's own bit. Example: Sight (value 4 in the list bits) tests bit 4.
-        return ((int)Disabilities & (int)disability) > 0;
+        return (Disabilities & disability) > 0;
 	}
 
     [SerializeField]
