@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Plain data for one checklist entry. Disabilities is an int count or code.
+/// Plain data for one checklist entry. Disabilities holds the chosen Disability flags as bits.
 /// </summary>
 public class ControlList
 {
